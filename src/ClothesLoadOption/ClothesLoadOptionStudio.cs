@@ -1,4 +1,4 @@
-using Harmony;
+using HarmonyLib;
 using Studio;
 using System.IO;
 using UnityEngine;

@@ -1,9 +1,10 @@
-using Harmony;
+using HarmonyLib;
 using Studio;
 using System;
 
 namespace KK_ClothesLoadOption
 {
+	[HarmonyPatch]
 	public static class Hooks
 	{
 		internal static Func<string, OCIChar, bool> funcLoadClothesFilePrefix = null;
