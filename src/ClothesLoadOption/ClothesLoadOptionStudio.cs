@@ -85,18 +85,18 @@ namespace KK_ClothesLoadOption
 			goPanel.name = "ClosesLoadOption Panel";
 
 			
-			GameObject goTitle = new GameObject();
-			Image cImgBg = goTitle.AddComponent<Image>();
+			GameObject goBg = new GameObject();
+			Image cImgBg = goBg.AddComponent<Image>();
 			cImgBg.sprite = sprBg;
 			cImgBg.type = Image.Type.Sliced;
 			cImgBg.color = new Color(1, 1, 1, .75f);
-			goTitle.name = "Background";
-			goTitle.transform.SetParent(goPanel.transform);
-			RectTransform rtfg = goTitle.GetComponent<RectTransform>();
-			rtfg.anchorMin = rtfg.anchorMax = Vector2.up;
-			rtfg.pivot = Vector2.up;
-			rtfg.sizeDelta = new Vector2(190, PANEL_NAMES.Length * 30 + 50);
-			rtfg.anchoredPosition = new Vector2(0, -30);
+			goBg.name = "Background";
+			goBg.transform.SetParent(goPanel.transform);
+			RectTransform rtfBg = goBg.GetComponent<RectTransform>();
+			rtfBg.anchorMin = rtfBg.anchorMax = Vector2.up;
+			rtfBg.pivot = Vector2.up;
+			rtfBg.sizeDelta = new Vector2(190, PANEL_NAMES.Length * 30 + 50);
+			rtfBg.anchoredPosition = new Vector2(0, -30);
 
 
 
