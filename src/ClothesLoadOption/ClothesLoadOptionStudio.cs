@@ -30,7 +30,7 @@ namespace KK_ClothesLoadOption
 				return;
 
 			Hooks.funcLoadClothesFilePrefix = LoadClothesFile_Prefix;
-			Hooks.actOnClickRootPostfix = OnClickRoot_Posfix;
+			Hooks.actOnClickRootPostfix = OnClickRoot_Postfix;
 		}
 
 
@@ -287,7 +287,7 @@ namespace KK_ClothesLoadOption
 			return true;
 		}
 
-		public void OnClickRoot_Posfix( int _idx )
+		public void OnClickRoot_Postfix( int _idx )
 		{
 			goPanel.SetActive( _idx == 4 );
 		}
