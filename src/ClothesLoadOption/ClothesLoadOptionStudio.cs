@@ -59,17 +59,13 @@ namespace KK_ClothesLoadOption
 			{
 				int length = (int)myStream.Length;
 				BinaryReader br = new BinaryReader(myStream);
-				MemoryStream ms = new MemoryStream(length);
-				ms.Write(br.ReadBytes(length), 0, length);
-				t2dTitle.LoadImage(ms.ToArray());
+				t2dTitle.LoadImage(br.ReadBytes(length));
 			}
 			using (Stream myStream = myAssembly.GetManifestResourceStream("KK_ClothesLoadOption.Resources.OptionPanelBackground.png"))
 			{
 				int length = (int)myStream.Length;
 				BinaryReader br = new BinaryReader(myStream);
-				MemoryStream ms = new MemoryStream(length);
-				ms.Write(br.ReadBytes(length), 0, length);
-				t2dBg.LoadImage(ms.ToArray());
+				t2dBg.LoadImage(br.ReadBytes(length));
 			}
 			
 			t2dTitle.wrapMode = TextureWrapMode.Clamp;
