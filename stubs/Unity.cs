@@ -202,6 +202,8 @@ namespace UnityEngine
 	{
 		public float r, g, b, a;
 
+		public static Color white => new Color(1, 1, 1, 1);
+
 		public Color(float r, float g, float b, float a)
 		{
 			this.r = r;

@@ -77,7 +77,7 @@ namespace KK_ClothesLoadOption
 			Image cImgTitle = goPanel.AddComponent<Image>();
 			cImgTitle.sprite = sprTitle;
 			cImgTitle.type = Image.Type.Simple;
-			cImgTitle.color = new Color(1, 1, 1, 1);
+			cImgTitle.color = Color.white;
 			goPanel.name = "ClosesLoadOption Panel";
 
 			
@@ -154,7 +154,7 @@ namespace KK_ClothesLoadOption
 			
 			btnImg.sprite = sprBg;
 			btnImg.type = Image.Type.Simple;
-			btnImg.color = new Color(1, 1, 1, 1);
+			btnImg.color = Color.white;
 			btnImg.gameObject.name = "Background";
 
 			GameObject goSelectAllText = Object.Instantiate(goTextTemp);
